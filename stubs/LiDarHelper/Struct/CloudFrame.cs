@@ -1,6 +1,7 @@
 // Stand-in for LiDarHelper's frame types (the LiDAR SDK can't be had here): one scan of the
 // scanner, as LiDarBase.RefreshEvent hands it on.
 using System.Collections.Generic;
+using LiDarHelper.LiDarObject.LPoint;
 
 namespace LiDarHelper.Struct
 {
@@ -10,22 +11,5 @@ namespace LiDarHelper.Struct
     public class CloudFrame
     {
         public List<CloudPoint[]> PointClouds { get; } = new List<CloudPoint[]>();
-    }
-
-    /// <summary>
-    /// One point in metres in the scanner's frame; R is its range in millimetres.
-    /// </summary>
-    public struct CloudPoint
-    {
-        public float X;
-        public float Y;
-        public float R;
-
-        public CloudPoint(float x, float y, float r)
-        {
-            X = x;
-            Y = y;
-            R = r;
-        }
     }
 }

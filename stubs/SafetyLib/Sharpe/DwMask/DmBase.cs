@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
+using LiDarHelper.Struct;
 
 namespace SafetyLib.Sharpe.DwMask
 {
@@ -31,6 +33,22 @@ namespace SafetyLib.Sharpe.DwMask
     public class DmRectFix : DmBase { }
 
     public class DmSector : DmBase { }
+
+    /// <summary>
+    /// The area the scanner sees: the scanner at 0, 0, then the points of the frame's first
+    /// point cloud in scan order. A null or empty frame gives no points.
+    /// </summary>
+    public class DmOutline : DmBase
+    {
+        private DmOutline() { }
+
+        public DmOutline(CloudFrame cf)
+        {
+            if (!(cf?.PointClouds.Count > 0)) return;
+            Masks.Add(PointF.Empty);
+            Masks.AddRange(cf.PointClouds[0].Select(p => new PointF(p.X, -p.Y)));
+        }
+    }
 
     public class DmLine : DmBase { }
 
