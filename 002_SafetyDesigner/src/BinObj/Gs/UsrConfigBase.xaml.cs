@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Windows.Controls;
-using LiDarHelper.Config;
 using LiDarHelper.Public;
 using LiDarHelper.Public.Function;
 using LiDarHelper.Struct;
@@ -11,7 +10,6 @@ using SafetyDesigner.Public;
 using SafetyDesigner.Public.Interface;
 using SafetyLib.BinObj.Base;
 using SafetyLib.BinObj.Gs;
-using SafetyLib.BinObj.SafetyObj;
 using SafetyLib.Public;
 
 namespace SafetyDesigner.BinObj.Gs

@@ -1,6 +1,5 @@
 using LiDarHelper.LiDarObject.Base;
 using SafetyDesigner.BinObj.Base;
-using SafetyDesigner.FileProject.Client;
 using SafetyLib.BinObj.Base;
 using System.Windows;
 
