@@ -178,6 +178,9 @@ namespace SafetyDesigner
                     // Modal: this handler waits until the wiring report window closes.
                     frm.ShowDialog();
                     break;
+                case "About":
+                    new FrmAbout { Owner = this }.ShowDialog();
+                    break;
                 case "cn":
                     Lang.SetCurrentCulture("zh-CN");
                     LangUpdate();
@@ -200,6 +203,7 @@ namespace SafetyDesigner
             }
             titleHome.Text = Lang.ToI18N("Home");
             Wire.Header = Lang.ToI18N("Wire connection");
+            About.Header = Lang.ToI18N("About");
             if (MeuOpt.Header is UsrTitle usr) usr.Text = Lang.ToI18N("Options");
             if (MeuLang.Header is UsrTitle usr2) usr2.Text = Lang.ToI18N("Language");
             if (MeuHelp.Header is UsrTitle usr3) usr3.Text = Lang.ToI18N("Help");

@@ -3,7 +3,11 @@ using System.IO;
 using System.Windows;
 using System.Linq;
 using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using LiDarHelper.Public.Function;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
 using SafetyDesigner.BinObj.Base;
 using SafetyDesigner.BinObj.Gs.Folder;
 using SafetyDesigner.I18n;
@@ -190,6 +194,38 @@ namespace SafetyDesigner.BinObj.Gs
 
         private void BtnPdf_OnClick(object sender, RoutedEventArgs e)
         {
+            try
+            {
+                var saveFile = new Microsoft.Win32.SaveFileDialog
+                {
+                    DefaultExt = ".pdf",
+                    Filter = Lang.ToI18N("PDF File") + "(*.pdf)|*.pdf",
+                    Title = Lang.ToI18N("Save as PDF")
+                };
+                if (saveFile.ShowDialog() != true) return;
+
+                // The page is drawn as shown on screen (96 dpi), and the PDF page takes the image's size.
+                var bmp = new RenderTargetBitmap((int) ActualWidth, (int) ActualHeight, 96, 96, PixelFormats.Pbgra32);
+                bmp.Render(this);
+                var png = new PngBitmapEncoder();
+                png.Frames.Add(BitmapFrame.Create(bmp));
+                using (var ms = new MemoryStream())
+                {
+                    png.Save(ms);
+                    ms.Position = 0;
+                    var img = XImage.FromStream(ms);
+                    var doc = new PdfDocument();
+                    var page = doc.AddPage();
+                    page.Width = img.PointWidth;
+                    page.Height = img.PointHeight;
+                    using (var g = XGraphics.FromPdfPage(page)) g.DrawImage(img, 0, 0);
+                    doc.Save(saveFile.FileName);
+                }
+            }
+            catch (Exception exception)
+            {
+                exception.ToError();
+            }
         }
     }
 }
