@@ -1,9 +1,8 @@
 // Stand-in for SafetyLib's sensor helpers (the safety-configuration library can't be had here):
 // the password check and the sensor's password replies.
-using System;
 using System.Net;
-using System.Security.Cryptography;
 using System.Text;
+using LiDarHelper.Public.Function;
 
 namespace SafetyLib.Public
 {
@@ -11,12 +10,11 @@ namespace SafetyLib.Public
     {
         /// <summary>
         /// The token that names an upload ("SA" + token + ".sa"): here the password's MD5 in hex,
-        /// made without asking the sensor at ep.
+        /// as the password dialogs send it, made without asking the sensor at ep.
         /// </summary>
         public static string GsCheckPassword(IPEndPoint ep, string pw)
         {
-            using (var md5 = MD5.Create())
-                return BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(pw))).Replace("-", "");
+            return IrCommon.GetMd5(Encoding.UTF8.GetBytes(pw));
         }
     }
 

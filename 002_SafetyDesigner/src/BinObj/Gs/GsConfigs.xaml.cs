@@ -166,7 +166,7 @@ namespace SafetyDesigner.BinObj.Gs
 
             // The parent Password item has no Click handler, so only its two children open
             // dialogs. All three are disabled offline.
-            var password =  new UserMenuItem { Tag = "ChangePassword",IsEnabled=IsOnline, Header = Lang.ToI18N("Password")};
+            var password =  new UserMenuItem { Tag = "Password",IsEnabled=IsOnline, Header = Lang.ToI18N("Password")};
             var menuItem1 = new UserMenuItem { Tag = "ChangePassword",IsEnabled=IsOnline, Header = Lang.ToI18N("ChangePassword") };
             menuItem1.Click += Menu_OnClick;
             var menuItem2 = new UserMenuItem { Tag = "ForgetPassword", IsEnabled = IsOnline, Header = Lang.ToI18N("ForgetPassword") };

@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using LiDarHelper.Interface;
 using LiDarHelper.LiDarObject.Base;
 using LiDarHelper.Public.Function;
 using SafetyDesigner.BinObj.Base;
@@ -39,6 +40,8 @@ namespace SafetyDesigner.BinObj.Vf
                 var vfView = new VfView(liDar, FlashBin) { Owner = Owner };
                 if (liDar != null) vfView.ConnLiDar();
                 ConfigContent.Child = vfView;
+                // VfView reads the scanner's speed from its zone answers.
+                (liDar as ISafeLiDar)?.CheckSafeZone();
             }
             catch (Exception ex)
             {

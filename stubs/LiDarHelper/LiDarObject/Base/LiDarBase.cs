@@ -8,7 +8,8 @@
 //           6, 8-23 reserved, uint16 rotation speed in rpm at 24 (its top bit is a flag) and
 //           uint16 points per scan at 26 -> SafeZoneReceive.
 // CheckSafeZone sends the text "get zone" from the same socket to the scanner's command port
-// (LiDarCmd.Port), so the answers come back with the frames.
+// (LiDarCmd.Port), so the answers come back with the frames: the scanner answers with a ZONE
+// packet and sends one again whenever its zone state changes.
 using System;
 using System.Net;
 using System.Net.Sockets;

@@ -32,6 +32,8 @@ namespace SafetyLib.BinObj.Base
 
         /// <summary>
         /// False when the data is of another kind or cut short; this object then stays as it was.
+        /// The data is read into a fresh copy first, then into this object's own banks, areas and
+        /// pins, so whoever holds them sees the loaded values.
         /// </summary>
         public bool Load(byte[] data)
         {
@@ -39,19 +41,22 @@ namespace SafetyLib.BinObj.Base
             try
             {
                 using (var r = new BinaryReader(new MemoryStream(data, 4, data.Length - 4)))
-                    Read(r);
-                return true;
+                    ((FlashObj)Activator.CreateInstance(GetType())).Read(r);
             }
             catch (Exception)
             {
                 return false;
             }
+
+            using (var r = new BinaryReader(new MemoryStream(data, 4, data.Length - 4)))
+                Read(r);
+            return true;
         }
 
         protected abstract void Write(BinaryWriter w);
 
         /// <summary>
-        /// Reads everything into new objects and takes them over only at the end.
+        /// Reads everything into the existing objects.
         /// </summary>
         protected abstract void Read(BinaryReader r);
 

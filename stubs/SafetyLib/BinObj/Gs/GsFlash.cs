@@ -19,7 +19,7 @@ namespace SafetyLib.BinObj.Gs
 
         public GsInfo Info { get; private set; } = new GsInfo();
 
-        public SafeAreaIo[] Ios { get; private set; } = NewIos();
+        public SafeAreaIo[] Ios { get; } = NewIos();
 
         public ushort InputDelay { get; set; }
 
@@ -82,22 +82,19 @@ namespace SafetyLib.BinObj.Gs
 
         protected override void Read(BinaryReader r)
         {
-            var info = new GsInfo
+            Info = new GsInfo
             {
                 ModelId = r.ReadUInt16(), SerialNo = r.ReadString(), Connector = r.ReadString(), Author = r.ReadString(),
                 Name = r.ReadString(), Notes = r.ReadString(), Date = DateTime.FromBinary(r.ReadInt64())
             };
-            var delay = r.ReadUInt16();
-            var ios = new SafeAreaIo[Ios.Length];
-            for (var i = 0; i < ios.Length; i++)
-                ios[i] = new SafeAreaIo { Function = (GsIo) r.ReadInt32(), Cfg32 = r.ReadUInt32(), TimeCfg = r.ReadUInt16() };
-            var banks = NewBanks();
-            foreach (var bank in banks) bank.Read(r);
-
-            Info = info;
-            InputDelay = delay;
-            Ios = ios;
-            Banks = banks;
+            InputDelay = r.ReadUInt16();
+            foreach (var io in Ios)
+            {
+                io.Function = (GsIo) r.ReadInt32();
+                io.Cfg32 = r.ReadUInt32();
+                io.TimeCfg = r.ReadUInt16();
+            }
+            foreach (var bank in Banks) bank.Read(r);
         }
 
         private static BankObj[] NewBanks() =>

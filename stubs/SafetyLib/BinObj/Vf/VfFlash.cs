@@ -34,12 +34,8 @@ namespace SafetyLib.BinObj.Vf
 
         protected override void Read(BinaryReader r)
         {
-            var devId = r.ReadUInt16();
-            var banks = NewBanks();
-            foreach (var bank in banks) bank.Read(r);
-
-            DevId = devId;
-            Banks = banks;
+            DevId = r.ReadUInt16();
+            foreach (var bank in Banks) bank.Read(r);
         }
 
         private static BankObj[] NewBanks() => Enumerable.Range(0, 16).Select(i => (BankObj) new VfBank(i)).ToArray();
