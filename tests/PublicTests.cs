@@ -23,7 +23,7 @@ namespace SafetyDesigner.Tests
         }
 
         [Fact]
-        public void ModelRaisesStepAndBankEventsWithWhatTheyCarry()
+        public void ModelRaisesStepBankAndBuildEventsWithWhatTheyCarry()
         {
             var flash = new GsFlash();
             object stepSender = null;
@@ -46,6 +46,13 @@ namespace SafetyDesigner.Tests
             Model.BankChanged -= OnBank;
             Assert.Same(flash.Banks[0], changed);
             Assert.Equal(2, area);
+
+            BankObj built = flash.Banks[2];
+            void OnBuild(object s, BankObj b) => built = b;
+            Model.BankBuild += OnBuild;
+            Model.OnBankBuild();
+            Model.BankBuild -= OnBuild;
+            Assert.Null(built);
         }
     }
 }
