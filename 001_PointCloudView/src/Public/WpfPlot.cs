@@ -1,6 +1,5 @@
 namespace PointCloudView.Public
 {
-    using System.Diagnostics;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
@@ -11,9 +10,9 @@ namespace PointCloudView.Public
 
     /// <summary>
     /// Shows the render of its Plot; where the plot's backgrounds are transparent, what lies under
-    /// the control shows through, while the control still takes every mouse event over its area. A right drag pans, the wheel zooms about the cursor, a middle click fits the
-    /// axes to the data when MiddleClickAutoAxis is set, and a double click shows the render time
-    /// when DoubleClickBenchmark is set.
+    /// the control shows through, while the control still takes every mouse event over its area.
+    /// A right drag pans, the wheel zooms about the cursor, and a middle click fits the axes to
+    /// the data when MiddleClickAutoAxis is set.
     /// </summary>
     public class WpfPlot : UserControl
     {
@@ -22,7 +21,6 @@ namespace PointCloudView.Public
 
         private readonly Image image = new Image { Stretch = Stretch.Fill };
         private Point? panFrom;
-        private bool showBenchmark;
 
         public WpfPlot()
         {
@@ -40,15 +38,8 @@ namespace PointCloudView.Public
             var height = (int)ActualHeight;
             if (width < 1 || height < 1) return;
             var ratio = Configuration.DpiStretchRatio;
-            var watch = Stopwatch.StartNew();
             using (var bitmap = Plot.Render(width, height, lowQuality, ratio))
             {
-                if (showBenchmark)
-                {
-                    using (var g = System.Drawing.Graphics.FromImage(bitmap))
-                    using (var font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 8))
-                        g.DrawString($"Rendered in {watch.Elapsed.TotalMilliseconds:0.0} ms", font, System.Drawing.Brushes.Gray, 2, 2);
-                }
                 var data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly,
                     System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 image.Source = BitmapSource.Create(bitmap.Width, bitmap.Height, 96 * ratio, 96 * ratio, PixelFormats.Bgra32, null,
@@ -101,14 +92,6 @@ namespace PointCloudView.Public
             // Each notch zooms by 15 %, in for a forward turn; the point under the cursor stays put.
             var at = e.GetPosition(this);
             Plot.AxisZoom(e.Delta > 0 ? 1.15 : 1 / 1.15, Plot.GetCoordinateX((float)at.X), Plot.GetCoordinateY((float)at.Y));
-            Render();
-        }
-
-        protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
-        {
-            base.OnMouseDoubleClick(e);
-            if (!Configuration.DoubleClickBenchmark) return;
-            showBenchmark = !showBenchmark;
             Render();
         }
     }

@@ -13,7 +13,8 @@ namespace ScottPlot.Control
         public bool MiddleClickAutoAxis = true;
 
         /// <summary>
-        /// A double click shows or hides the time the last render took.
+        /// A double click shows the time the last render took (the plot control here has no such
+        /// display).
         /// </summary>
         public bool DoubleClickBenchmark = true;
 
