@@ -62,11 +62,6 @@ namespace SafetyLib.Sharpe
 
         protected virtual bool Closed => true;
 
-        /// <summary>
-        /// The outline drawn, in plot metres.
-        /// </summary>
-        protected virtual IEnumerable<PointF> Shape() => Masks;
-
         public void Draw() => InvalidateVisual();
 
         public void CheckHit()
@@ -126,7 +121,7 @@ namespace SafetyLib.Sharpe
             var stroke = new SolidColorBrush(Color.FromRgb(c.R, c.G, c.B));
             var area = Plot.DataArea;
             dc.PushClip(new RectangleGeometry(new Rect(area.X, area.Y, Math.Max(0, area.Width), Math.Max(0, area.Height))));
-            var shape = Shape().Select(Pixel).ToList();
+            var shape = Area.Mask.Outline().Select(Pixel).ToList();
             if (shape.Count > 1)
             {
                 var geometry = new StreamGeometry();
@@ -188,13 +183,6 @@ namespace SafetyLib.Sharpe
         public DwRect(Plot plot, AreaObj area) : base(plot, area) { }
 
         protected override int MaxPoints => 2;
-
-        protected override IEnumerable<PointF> Shape()
-        {
-            if (Masks.Count < 2) return Masks;
-            PointF a = Masks[0], b = Masks[1];
-            return new[] { a, new PointF(b.X, a.Y), b, new PointF(a.X, b.Y) };
-        }
     }
 
     /// <summary>
@@ -214,20 +202,6 @@ namespace SafetyLib.Sharpe
         public DwSector(Plot plot, AreaObj area) : base(plot, area) { }
 
         protected override int MaxPoints => 2;
-
-        protected override IEnumerable<PointF> Shape()
-        {
-            if (Masks.Count < 2) return Masks;
-            var radius = Math.Sqrt(Masks[0].X * Masks[0].X + Masks[0].Y * Masks[0].Y);
-            var start = Math.Atan2(Masks[0].Y, Masks[0].X);
-            var end = Math.Atan2(Masks[1].Y, Masks[1].X);
-            if (end <= start) end += 2 * Math.PI;
-            return new[] { new PointF(0, 0) }.Concat(Enumerable.Range(0, 65).Select(i =>
-            {
-                var angle = start + (end - start) * i / 64;
-                return new PointF((float)(radius * Math.Cos(angle)), (float)(radius * Math.Sin(angle)));
-            }));
-        }
     }
 
     /// <summary>

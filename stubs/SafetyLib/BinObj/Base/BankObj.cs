@@ -33,12 +33,13 @@ namespace SafetyLib.BinObj.Base
 
         /// <summary>
         /// A 200 x 200 picture of the masks, Y up, fitted around them and the scanner at 0, 0
-        /// (at least 1 m across). Lines stay lines; other masks are filled.
+        /// (at least 1 m across), each mask drawn by its outline. Lines stay lines; other masks are
+        /// filled.
         /// </summary>
         public Image GetImage()
         {
             const int size = 200, pad = 10;
-            var all = Areas.SelectMany(a => a.Mask.Masks).Concat(new[] { PointF.Empty }).ToList();
+            var all = Areas.SelectMany(a => a.Mask.Outline()).Concat(new[] { PointF.Empty }).ToList();
             float x0 = all.Min(p => p.X), x1 = all.Max(p => p.X), y0 = all.Min(p => p.Y), y1 = all.Max(p => p.Y);
             var scale = (size - 2 * pad) / Math.Max(Math.Max(x1 - x0, y1 - y0), 1f);
             PointF ToPixel(PointF p) => new PointF(size / 2f + (p.X - (x0 + x1) / 2) * scale, size / 2f - (p.Y - (y0 + y1) / 2) * scale);
@@ -50,7 +51,7 @@ namespace SafetyLib.BinObj.Base
                 for (var i = 0; i < Areas.Length; i++)
                 {
                     var mask = Areas[i].Mask;
-                    var points = mask.Masks.Select(ToPixel).ToArray();
+                    var points = mask.Outline().Select(ToPixel).ToArray();
                     var brush = AreaBrush[i % AreaBrush.Length];
                     if (points.Length >= 3 && !(mask is DmLine || mask is DmLineFree)) g.FillPolygon(brush, points);
                     else if (points.Length >= 2)

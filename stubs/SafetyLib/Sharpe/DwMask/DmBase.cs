@@ -22,17 +22,58 @@ namespace SafetyLib.Sharpe.DwMask
             copy.Masks.AddRange(Masks);
             return copy;
         }
+
+        /// <summary>
+        /// The outline the points stand for, as it is drawn; most kinds draw their points as they
+        /// are.
+        /// </summary>
+        public virtual IEnumerable<PointF> Outline() => Masks;
+
+        /// <summary>
+        /// The axis-aligned rectangle between two opposite corners, the first two points.
+        /// </summary>
+        protected IEnumerable<PointF> RectOutline()
+        {
+            if (Masks.Count < 2) return Masks;
+            PointF a = Masks[0], b = Masks[1];
+            return new[] { a, new PointF(b.X, a.Y), b, new PointF(a.X, b.Y) };
+        }
     }
 
     public class DmPoly : DmBase { }
 
     public class DmPolyFix : DmBase { }
 
-    public class DmRect : DmBase { }
+    public class DmRect : DmBase
+    {
+        public override IEnumerable<PointF> Outline() => RectOutline();
+    }
 
-    public class DmRectFix : DmBase { }
+    public class DmRectFix : DmBase
+    {
+        public override IEnumerable<PointF> Outline() => RectOutline();
+    }
 
-    public class DmSector : DmBase { }
+    /// <summary>
+    /// A sector about the scanner (the origin): the first point gives the radius and the start
+    /// angle, the second the end angle, swept anticlockwise as the plot shows it.
+    /// </summary>
+    public class DmSector : DmBase
+    {
+        public override IEnumerable<PointF> Outline()
+        {
+            if (Masks.Count < 2) return Masks;
+            var radius = Math.Sqrt(Masks[0].X * Masks[0].X + Masks[0].Y * Masks[0].Y);
+            var start = Math.Atan2(Masks[0].Y, Masks[0].X);
+            var end = Math.Atan2(Masks[1].Y, Masks[1].X);
+            if (end <= start) end += 2 * Math.PI;
+            return new[] { new PointF(0, 0) }.Concat(Enumerable.Range(0, 65).Select(i =>
+            {
+                var angle = start + (end - start) * i / 64;
+                return new PointF((float)(radius * Math.Cos(angle)), (float)(radius * Math.Sin(angle)));
+            }));
+        }
+    }
 
     /// <summary>
     /// The area the scanner sees: the scanner at 0, 0, then the points of the frame's first
