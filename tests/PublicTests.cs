@@ -18,8 +18,8 @@ namespace SafetyDesigner.Tests
         [Fact]
         public void PinNamesTheMutingPairOfItsFunction()
         {
-            Assert.Equal("MUTE1A→MUTE1B", new Pin(GsIo.MUTE1I1, SafeInput.IN1P, SafeInput.IN2P).ToString());
-            Assert.Equal("MUTE2A→MUTE2B", new Pin(GsIo.MUTE2I1, SafeInput.IN3P, SafeInput.IN4P).ToString());
+            Assert.Equal("MUTE1A→MUTE1B", new Pin(GsIo.MutingSensorAdot1, SafeInput.IN1P, SafeInput.IN2P).ToString());
+            Assert.Equal("MUTE2A→MUTE2B", new Pin(GsIo.MutingSensorBdot1, SafeInput.IN3P, SafeInput.IN4P).ToString());
         }
 
         [Fact]

@@ -48,6 +48,8 @@ namespace SafetyDesigner.ItemGrid
                 switch (item.Tag.ToString())
                 {
                     case "New":
+                        // A new project has no file yet, so its first Save asks for one.
+                        Model.CurrentFilePath = "";
                         Model.OnStepChanged(0);
                         break;
                     case "Scanner":

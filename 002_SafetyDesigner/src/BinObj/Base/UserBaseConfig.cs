@@ -172,11 +172,15 @@ namespace SafetyDesigner.BinObj.Base
                 //取得文件拖放操作数据 
                 var file = (Array) e.Data.GetData(DataFormats.FileDrop);
                 // Any stops at the first .bin file that loads, so later files are not read. The
-                // extension test ignores case. Only bank 0 is announced.
+                // extension test ignores case. Only bank 0 is announced, and the open page (the
+                // Border's Child) is updated as Open does.
                 if (file?.Length > 0)
                     if (file.Cast<string>()
                         .Any(child => child.ToLower().EndsWith(".bin") && FlashBin.Load(File.ReadAllBytes(child))))
+                    {
                         Model.OnBankChanged(FlashBin.Banks[0]);
+                        if ((sender as Border)?.Child is IUpdate du) du.Update(FlashBin);
+                    }
             }
         }
 

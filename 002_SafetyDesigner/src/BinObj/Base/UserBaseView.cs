@@ -219,6 +219,10 @@ namespace SafetyDesigner.BinObj.Base
                     {
                         case "Clear":
                             foreach (var area in b.Areas) area.Mask = new DmBase();
+                            // The drawing is reloaded as Paste does, so no old tool stays over
+                            // the new empty masks.
+                            CfView.LoadDraw(b.Areas[AreaId]);
+                            CfView.LoadDraw(b, AreaId);
                             CfView.Update();
                             CfView.OnChanged(-1);
                             break;

@@ -88,6 +88,10 @@ namespace SafetyDesigner.BinObj.Gs
                     child.Opacity = child.Equals(label) ? 1 : 0.5; 
 					child.FontSize = child.Equals(label) ? 16 : 14;
 				}
+                // The old page writes its boxes into FlashBin before the new page is built from it,
+                // and before Dispose disposes and detaches ConfigContent.Child.
+                var update = ConfigContent.Child as IUpdate;
+                update?.Update();
                 UIElement ele = null;
                 switch (label.Tag.ToString())
                 {
@@ -135,12 +139,8 @@ namespace SafetyDesigner.BinObj.Gs
                         break;
                 }
 
-                // The old page's Update runs before Dispose, because Dispose disposes and detaches
-                // ConfigContent.Child; in the reverse order Update would find no page.
                 if (ele != null )
                 {
-                    var update = ConfigContent.Child as IUpdate;
-                    update?.Update();
                     Dispose();
                     ConfigContent.Child = ele;
                   

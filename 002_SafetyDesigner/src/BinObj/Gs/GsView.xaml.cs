@@ -196,7 +196,8 @@ namespace SafetyDesigner.BinObj.Gs
 				}
 
 				// Selecting the first bank raises SelectionChanged, which fills the OSSD tabs and
-				// the headers.
+				// the headers. AreaId is reset so that the same bank and area are drawn anew.
+				AreaId = -1;
 				if (BankList.Items.Count > 0) BankList.SelectedIndex = 0;
 			}
 			return true;

@@ -13,6 +13,7 @@ using SafetyDesigner.BinObj.Gs.Folder;
 using SafetyDesigner.I18n;
 using SafetyDesigner.ItemGrid.Items;
 using SafetyDesigner.Public;
+using SafetyDesigner.Public.Interface;
 using SafetyLib.BinObj.Base;
 using SafetyLib.BinObj.Gs;
 using SafetyLib.Public;
@@ -22,7 +23,7 @@ namespace SafetyDesigner.BinObj.Gs
     /// <summary>
     /// UsrConfirm.xaml 的交互逻辑
     /// </summary>
-    public partial class UsrConfirm
+    public partial class UsrConfirm : IUpdate
     {
         public UsrConfirm() { InitializeComponent(); }
 
@@ -114,6 +115,13 @@ namespace SafetyDesigner.BinObj.Gs
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// The summary is only shown, so there is nothing to write back.
+        /// </summary>
+        public void Update()
+        {
         }
 
         public override void LangUpdate()

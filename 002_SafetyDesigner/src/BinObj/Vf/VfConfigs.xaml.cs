@@ -39,9 +39,10 @@ namespace SafetyDesigner.BinObj.Vf
                     liDar = Model.LiDarFactory.Create(Model.CurrentLiDar.ModelID);
                 var vfView = new VfView(liDar, FlashBin) { Owner = Owner };
                 if (liDar != null) vfView.ConnLiDar();
+                // VfView reads the scanner's speed from its zone answers. It listens from its own
+                // Loaded handler, so they are asked for after that one has run.
+                vfView.Loaded += (o, args) => (liDar as ISafeLiDar)?.CheckSafeZone();
                 ConfigContent.Child = vfView;
-                // VfView reads the scanner's speed from its zone answers.
-                (liDar as ISafeLiDar)?.CheckSafeZone();
             }
             catch (Exception ex)
             {

@@ -3,7 +3,8 @@
 namespace SafetyLib.BinObj.Base
 {
     /// <summary>
-    /// The function of one entry of GsFlash.Ios; Null (0) is an unassigned pin.
+    /// The function of one entry of GsFlash.Ios; Null (0) is an unassigned pin. Of two names of
+    /// one value ToString gives the one their order here decides, so the order is kept as it is.
     /// </summary>
     public enum GsIo
     {
@@ -33,14 +34,20 @@ namespace SafetyLib.BinObj.Base
         MutingTestPath2,
         MutingSensorA1,
         MutingSensorA2,
-        MutingSensorAdot1,
-        MutingSensorAdot2,
         MutingSensorB1,
         MutingSensorB2,
+        /// <summary>
+        /// The dotted sensor pairs are the muting of OSSD1 (pins 13/14, MUTE1) and of OSSD2 (pins
+        /// 15/16, MUTE2).
+        /// </summary>
+        MutingSensorAdot1,
+        MUTE1I1 = MutingSensorAdot1,
+        MutingSensorAdot2,
+        MUTE1I2 = MutingSensorAdot2,
         MutingSensorBdot1,
-        MutingSensorBdot2,
-        MUTE1I1,
-        MUTE2I1
+        MUTE2I1 = MutingSensorBdot1,
+        MUTE2I2,
+        MutingSensorBdot2 = MUTE2I2
     }
 
     /// <summary>

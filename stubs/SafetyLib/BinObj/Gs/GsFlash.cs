@@ -33,7 +33,7 @@ namespace SafetyLib.BinObj.Gs
             Load(data);
         }
 
-        public static bool CheckBin(byte[] data) => IsKind(data, Magic);
+        public static bool CheckBin(byte[] data) => new GsFlash().Load(data);
 
         /// <summary>
         /// The bank-number bits the free selector pairs can set; e.g. 5 when IN1/IN2 and IN5/IN6

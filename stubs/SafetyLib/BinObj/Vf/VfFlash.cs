@@ -22,7 +22,7 @@ namespace SafetyLib.BinObj.Vf
             Load(data);
         }
 
-        public static bool CheckBin(byte[] data) => IsKind(data, Magic);
+        public static bool CheckBin(byte[] data) => new VfFlash().Load(data);
 
         protected override string Kind => Magic;
 
