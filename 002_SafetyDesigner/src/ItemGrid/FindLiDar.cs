@@ -50,17 +50,18 @@ namespace SafetyDesigner.ItemGrid
         {
             search.NewLiDar += (s, info) =>
             {
-                // Items are added on the UI thread. A serial number is fetched when discovery left
-                // it empty but gave an IP; GetSn returns an empty string on failure.
+                // Items are added on the UI thread. A serial number is fetched first, on the
+                // discovery thread, when discovery left it empty but gave an IP; GetSn returns an
+                // empty string on failure.
+                if (string.IsNullOrEmpty(info.SerialNo) && !string.IsNullOrEmpty(info.IP))
+                    info.SerialNo = GetSn(info.IP);
                 Dispatcher.Invoke(() =>
                 {
-                    if (string.IsNullOrEmpty(info.SerialNo) && !string.IsNullOrEmpty(info.IP))
-                        info.SerialNo = GetSn(info.IP);
                     lstBox.Items.Add(new FindLiDarItem(info));
 
-                    // Keeps the first found scanner selected, so Model.CurrentLiDar is set without
-                    // a click.
-                    if (lstBox.Items.Count > 0) lstBox.SelectedIndex = 0;
+                    // Selects the first found scanner while the online list shows no selection, so
+                    // Model.CurrentLiDar is set without a click and a chosen entry stays chosen.
+                    if (lstBox.SelectedIndex == -1 && TabOnline.IsSelected) lstBox.SelectedIndex = 0;
                 });
             };
             if (IsEdit)
@@ -115,9 +116,8 @@ namespace SafetyDesigner.ItemGrid
                     Function.IrLogExpand.ToDebug($"BtnNext_OnClick ModelId:0x{modelId:X4}");
                     if (!string.IsNullOrEmpty(Model.CurrentLiDar.Host) && !string.IsNullOrEmpty(Model.CurrentLiDar.Bind))
                     {
-                        // This is a substring test, so a Host that contains the Bind address
-                        // counts as a match.
-                        if (!Model.CurrentLiDar.Host.Contains(Model.CurrentLiDar.Bind))
+                        // Host is "<ip>:<port>"; its address must be the Bind address.
+                        if (Model.CurrentLiDar.Host.Split(':')[0] != Model.CurrentLiDar.Bind)
                         {
                             var t = new StringBuilder();
                             t.AppendLine("The sensor's host configuration <" + Model.CurrentLiDar.Host +

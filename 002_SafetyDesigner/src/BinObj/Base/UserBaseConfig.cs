@@ -138,8 +138,9 @@ namespace SafetyDesigner.BinObj.Base
             try
             {
                 // 操作ID设置
-                if (FlashBin is VfFlash vfFlash) vfFlash.DevId = Model.CurrentLiDar.ModelID;
-                if (FlashBin is GsFlash gsFlash) gsFlash.Info.ModelId = Model.CurrentLiDar.ModelID;
+                // Without a current device the stored id is kept.
+                if (FlashBin is VfFlash vfFlash) vfFlash.DevId = Model.CurrentLiDar?.ModelID ?? vfFlash.DevId;
+                if (FlashBin is GsFlash gsFlash) gsFlash.Info.ModelId = Model.CurrentLiDar?.ModelID ?? gsFlash.Info.ModelId;
 
                 // 配置文件
                 var buffer = FlashBin.GetBytes();

@@ -281,6 +281,7 @@ namespace SafetyDesigner.BinObj.Base
             {
                 e.ToError("");
             }
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>

@@ -82,12 +82,6 @@ namespace SafetyDesigner.BinObj.Gs
                 // current page does nothing.
                 if (label.Opacity > 0.6) return;
 
-                // Opacity and font size are both the highlight and the "selected" flag read above.
-                foreach (var child in menuTitle.Children.OfType<Label>())
-                {
-                    child.Opacity = child.Equals(label) ? 1 : 0.5; 
-					child.FontSize = child.Equals(label) ? 16 : 14;
-				}
                 // The old page writes its boxes into FlashBin before the new page is built from it,
                 // and before Dispose disposes and detaches ConfigContent.Child.
                 var update = ConfigContent.Child as IUpdate;
@@ -141,6 +135,13 @@ namespace SafetyDesigner.BinObj.Gs
 
                 if (ele != null )
                 {
+                    // Opacity and font size are both the highlight and the "selected" flag read
+                    // above, so they move only when the new page is shown.
+                    foreach (var child in menuTitle.Children.OfType<Label>())
+                    {
+                        child.Opacity = child.Equals(label) ? 1 : 0.5; 
+						child.FontSize = child.Equals(label) ? 16 : 14;
+					}
                     Dispose();
                     ConfigContent.Child = ele;
                   
@@ -148,7 +149,7 @@ namespace SafetyDesigner.BinObj.Gs
             }
             catch(Exception ex)
             {
-                // Errors are logged and swallowed; the label highlighting set earlier is kept.
+                // Errors are logged and swallowed; the highlight stays on the page shown.
                 IrLogExpand.ToError(ex, "GsConfig:");
             }
         }

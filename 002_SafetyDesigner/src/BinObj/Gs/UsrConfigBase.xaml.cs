@@ -42,12 +42,19 @@ namespace SafetyDesigner.BinObj.Gs
                     }
                     else
                     {
-                        var ipe = new IPEndPoint(IPAddress.Parse(Model.CurrentLiDar.IP), 13700);
-                        // If the query returns null, the stored serial is kept, yet Connector
-                        // still takes the sensor model.
-                        var port = LiDarCmd.QueryNet(ipe);
-                        if (port != null)
-                            Bin.Info.SerialNo = port.SerialNo;
+                        // If the query returns null or fails (an unparsable IP included), the
+                        // stored serial is kept, yet Connector still takes the sensor model.
+                        try
+                        {
+                            var ipe = new IPEndPoint(IPAddress.Parse(Model.CurrentLiDar.IP), 13700);
+                            var port = LiDarCmd.QueryNet(ipe);
+                            if (port != null)
+                                Bin.Info.SerialNo = port.SerialNo;
+                        }
+                        catch (Exception ex)
+                        {
+                            ex.ToDebug();
+                        }
                         Bin.Info.Connector = Model.CurrentLiDar.Model;
                     }
 
@@ -64,7 +71,7 @@ namespace SafetyDesigner.BinObj.Gs
             }
             catch (Exception e)
             {
-                // Any failure, such as an unparsable IP, is logged and yields false.
+                // Any other failure is logged and yields false.
                 e.ToDebug();
             }
 

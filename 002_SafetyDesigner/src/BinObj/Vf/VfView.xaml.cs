@@ -178,9 +178,10 @@ namespace SafetyDesigner.BinObj.Vf
                 }
 
                 Update();
+                return true;
             }
 
-            return true;
+            return false;
         }
 
         public override void Update()

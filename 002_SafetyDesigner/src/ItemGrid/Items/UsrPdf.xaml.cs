@@ -43,8 +43,8 @@ namespace SafetyDesigner.ItemGrid.Items
                         {
                             // Renders only page 0, at 326 by 500 pixels and 96 dpi, not for
                             // printing.
-                            var image = pdfDoc.Render(0, 326, 500, 96, 96, false);
-                            return IrCommon.BitmapToBitmapImage(image);
+                            using (var image = pdfDoc.Render(0, 326, 500, 96, 96, false))
+                                return IrCommon.BitmapToBitmapImage(image);
                         }
                     }, tokenSource.Token);
                 }
