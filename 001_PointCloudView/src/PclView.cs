@@ -54,6 +54,8 @@ namespace PointCloudView
             PlotInit(IrCommon.ReadInt("Plot", 0, "", "Main"));
             Loaded += (e, p) =>
             {
+                // A control loaded again keeps the refresh thread it already runs.
+                if (thread != null) return;
                 thread = new Thread(ViewRefresh) {IsBackground = true};
                 thread.Start();
             };
@@ -66,8 +68,11 @@ namespace PointCloudView
         /// </summary>
         public virtual void AddQueue(CloudFrame data)
         {
-            queue.Enqueue(data);
-            if (queue.Count > 2) queue.Dequeue();
+            lock (Obj)
+            {
+                queue.Enqueue(data);
+                if (queue.Count > 2) queue.Dequeue();
+            }
         }
 
         /// <summary>
@@ -142,9 +147,12 @@ namespace PointCloudView
                 {
                     try
                     {
+                        // Only this thread takes the queue below one frame, so the count read
+                        // outside the lock stays true until the locked dequeue.
                         if (queue.Count > 0 )
                         { 
-                            var cf = queue.Dequeue(); 
+                            CloudFrame cf;
+                            lock (Obj) cf = queue.Dequeue(); 
                             Interlocked.Exchange(ref Cf, cf); 
                             if (Cf != null && Cf?.PointClouds.Count > 0)
                             {
@@ -172,10 +180,9 @@ namespace PointCloudView
                                         xs[i]=ys[i]=double.NaN;
                                     }
                                 }
-                                // The point data is updated on this background thread, but
-                                // rendering is marshalled to the UI thread through the Dispatcher.
-                                wpl?.Update(xs, ys);
-                                this.Dispatcher.Invoke(()=>WpfPlot1.Render(false));
+                                // The point data is updated and rendered on the UI thread, so a
+                                // render there never reads half-swapped arrays.
+                                this.Dispatcher.Invoke(()=>{ wpl?.Update(xs, ys); WpfPlot1.Render(false); });
                             }
                         }
                     }
