@@ -1,4 +1,4 @@
-namespace SafetyDesigner.BinObj.Gs .Folder
+namespace SafetyDesigner.BinObj.Gs.Folder
 {
     /// <summary>
     /// Id is fixed at construction; A and B can change afterwards.
