@@ -30,13 +30,11 @@ namespace SafetyDesigner.BinObj.Gs.Folder
             try
             {
                 this.LangUpdate();
-                bool flag = global::SafetyDesigner.Public.Model.CurrentLiDar == null;
-                if (flag)
+                if (global::SafetyDesigner.Public.Model.CurrentLiDar == null)
                 {
                     throw new global::System.Exception(global::SafetyDesigner.I18n.Lang.ToI18N("Current LiDar is NULL."));
                 }
-                bool flag2 = string.IsNullOrEmpty(global::SafetyDesigner.Public.Model.CurrentLiDar.IP);
-                if (flag2)
+                if (string.IsNullOrEmpty(global::SafetyDesigner.Public.Model.CurrentLiDar.IP))
                 {
                     throw new global::System.Exception(global::SafetyDesigner.I18n.Lang.ToI18N("Current LiDar is NULL."));
                 }
@@ -54,33 +52,29 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         {
             try
             {
-                bool flag = global::SafetyDesigner.Public.Model.CurrentLiDar == null;
-                if (flag)
+                if (global::SafetyDesigner.Public.Model.CurrentLiDar == null)
                 {
                     throw new global::System.Exception(global::SafetyDesigner.I18n.Lang.ToI18N("Current LiDar is NULL."));
                 }
-                bool flag2 = string.IsNullOrEmpty(global::SafetyDesigner.Public.Model.CurrentLiDar.IP);
-                if (flag2)
+                if (string.IsNullOrEmpty(global::SafetyDesigner.Public.Model.CurrentLiDar.IP))
                 {
                     throw new global::System.Exception(global::SafetyDesigner.I18n.Lang.ToI18N("Current LiDar is NULL."));
                 }
-                bool flag3 = this.pRepeat.Password == this.pNew.Password;
-                if (flag3)
+                if (this.pRepeat.Password == this.pNew.Password)
                 {
-                    string text = this.txtVerify.Text.ToUpper().Trim();
-                    string text2 = global::LiDarHelper.Public.Function.IrCommon.GetMd5(global::System.Text.Encoding.UTF8.GetBytes(this.pNew.Password));
+                    string verify = this.txtVerify.Text.ToUpper().Trim();
+                    string newPasswordMd5 = global::LiDarHelper.Public.Function.IrCommon.GetMd5(global::System.Text.Encoding.UTF8.GetBytes(this.pNew.Password));
                     string stringFromUrl = global::LiDarHelper.Public.Function.IrCommon.GetStringFromUrl(string.Concat(new string[]
                     {
                         "http://",
                         global::SafetyDesigner.Public.Model.CurrentLiDar.IP,
                         "/ResetPassword?verify=",
-                        text,
+                        verify,
                         "&new=",
-                        text2
+                        newPasswordMd5
                     }), true, 30);
                     global::SafetyLib.Public.Pwd pwd = global::LiDarHelper.Public.Function.IrConvertFormat.Read<global::SafetyLib.Public.Pwd>(global::System.Text.Encoding.UTF8.GetBytes(stringFromUrl));
-                    bool flag4 = pwd.Code != 200;
-                    if (flag4)
+                    if (pwd.Code != 200)
                     {
                         throw new global::System.Exception(pwd.ErrMsg);
                     }
@@ -110,8 +104,7 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         [global::System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent()
         {
-            bool contentLoaded = this._contentLoaded;
-            if (!contentLoaded)
+            if (!this._contentLoaded)
             {
                 this._contentLoaded = true;
                 global::System.Uri resourceLocator = new global::System.Uri("/SafetyConfigTool;component/binobj/gs/folder/frmpasswordreset.xaml", global::System.UriKind.Relative);

@@ -30,8 +30,7 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         {
             try
             {
-                bool flag = !global::System.IO.File.Exists(this.path);
-                if (!flag)
+                if (global::System.IO.File.Exists(this.path))
                 {
                     this.pdf.Source = await global::System.Threading.Tasks.Task.Run(delegate ()
                     {
@@ -62,8 +61,7 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         [global::System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent()
         {
-            bool contentLoaded = this._contentLoaded;
-            if (!contentLoaded)
+            if (!this._contentLoaded)
             {
                 this._contentLoaded = true;
                 global::System.Uri resourceLocator = new global::System.Uri("/SafetyConfigTool;component/binobj/gs/folder/frmreportpin.xaml", global::System.UriKind.Relative);

@@ -43,43 +43,39 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         public UsrConfirmBank(global::SafetyLib.BinObj.Base.BankObj bank, int id) : this()
         {
             this.BoxName.Header = string.Format("Area ID:{0}", id);
-            global::SafetyLib.BinObj.Gs.GsBank gsBank = bank as global::SafetyLib.BinObj.Gs.GsBank;
-            bool flag = gsBank != null;
-            if (flag)
+            if (bank is global::SafetyLib.BinObj.Gs.GsBank gsBank)
             {
-                global::System.Collections.Generic.IEnumerable<global::SafetyLib.BinObj.Gs.GsArea> enumerable = gsBank.Areas.OfType<global::SafetyLib.BinObj.Gs.GsArea>();
-                foreach (global::SafetyLib.BinObj.Gs.GsArea gsArea in enumerable)
+                foreach (global::SafetyLib.BinObj.Gs.GsArea gsArea in gsBank.Areas.OfType<global::SafetyLib.BinObj.Gs.GsArea>())
                 {
-                    bool flag2 = gsArea.OutputPinA == global::SafetyLib.BinObj.Base.GsOutput.BSSI112 || gsArea.OutputPinA == global::SafetyLib.BinObj.Base.GsOutput.BSSI122;
-                    if (flag2)
+                    if (gsArea.OutputPinA == global::SafetyLib.BinObj.Base.GsOutput.BSSI112 || gsArea.OutputPinA == global::SafetyLib.BinObj.Base.GsOutput.BSSI122)
                     {
-                        string s = gsArea.MinLen.ToString();
-                        string s2 = gsArea.SampleFrame.ToString();
-                        bool flag3 = gsArea.MuteOnOff == global::SafetyLib.BinObj.Base.Option.ON;
-                        string text = flag3 ? "IN3P & IN4P" : "--";
-                        string text2 = flag3 ? gsArea.MuteInterval.ToString() : "--";
-                        string text3 = flag3 ? gsArea.MaxMuteTime.ToString() : "--";
+                        string minLen = gsArea.MinLen.ToString();
+                        string sampleFrame = gsArea.SampleFrame.ToString();
+                        bool muteOn = gsArea.MuteOnOff == global::SafetyLib.BinObj.Base.Option.ON;
+                        string mutePin = muteOn ? "IN3P & IN4P" : "--";
+                        string interval = muteOn ? gsArea.MuteInterval.ToString() : "--";
+                        string maxTime = muteOn ? gsArea.MaxMuteTime.ToString() : "--";
                         global::SafetyLib.BinObj.Base.GsOutput outputPinA = gsArea.OutputPinA;
                         if (outputPinA != global::SafetyLib.BinObj.Base.GsOutput.BSSI112)
                         {
                             if (outputPinA == global::SafetyLib.BinObj.Base.GsOutput.BSSI122)
                             {
-                                this.minLen2.Text = s;
-                                this.sampleFrame2.Text = s2;
-                                this.status2.Text = (flag3 ? "启用" : "--");
-                                this.mutePin2.Text = text;
-                                this.interval2.Text = text2;
-                                this.maxTime2.Text = text3;
+                                this.minLen2.Text = minLen;
+                                this.sampleFrame2.Text = sampleFrame;
+                                this.status2.Text = (muteOn ? "启用" : "--");
+                                this.mutePin2.Text = mutePin;
+                                this.interval2.Text = interval;
+                                this.maxTime2.Text = maxTime;
                             }
                         }
                         else
                         {
-                            this.minLen1.Text = s;
-                            this.sampleFrame1.Text = s2;
-                            this.status1.Text = (flag3 ? "启用" : "--");
-                            this.mutePin1.Text = text;
-                            this.interval1.Text = text2;
-                            this.maxTime1.Text = text3;
+                            this.minLen1.Text = minLen;
+                            this.sampleFrame1.Text = sampleFrame;
+                            this.status1.Text = (muteOn ? "启用" : "--");
+                            this.mutePin1.Text = mutePin;
+                            this.interval1.Text = interval;
+                            this.maxTime1.Text = maxTime;
                         }
                     }
                 }
@@ -91,8 +87,7 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         [global::System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent()
         {
-            bool contentLoaded = this._contentLoaded;
-            if (!contentLoaded)
+            if (!this._contentLoaded)
             {
                 this._contentLoaded = true;
                 global::System.Uri resourceLocator = new global::System.Uri("/SafetyConfigTool;component/binobj/gs/folder/usrconfirmbank.xaml", global::System.UriKind.Relative);

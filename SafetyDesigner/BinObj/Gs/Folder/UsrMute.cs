@@ -89,15 +89,13 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         public UsrMute()
         {
             this.InitializeComponent();
-            global::SafetyDesigner.Public.UsrValue[] array = this.interval;
-            for (int i = 0; i < array.Length; i++)
+            foreach (global::SafetyDesigner.Public.UsrValue item in this.interval)
             {
-                global::SafetyDesigner.Public.UsrValue item = array[i];
                 this.muteInterval.Items.Add(item);
             }
-            foreach (global::SafetyDesigner.Public.UsrValue item2 in this.time)
+            foreach (global::SafetyDesigner.Public.UsrValue item in this.time)
             {
-                this.muteTime.Items.Add(item2);
+                this.muteTime.Items.Add(item);
             }
             this.muteInterval.SelectedIndex = (this.muteTime.SelectedIndex = 0);
             this.LangUpdate();
@@ -124,8 +122,7 @@ namespace SafetyDesigner.BinObj.Gs.Folder
                 {
                     case global::SafetyLib.BinObj.Base.GsIo.MUTE1I1:
                     case global::SafetyLib.BinObj.Base.GsIo.MUTE2I1:
-                        bool flag = gsIo == function;
-                        if (flag)
+                        if (gsIo == function)
                         {
                             this.cmBox.Items.Add(item);
                             this.cmBox.SelectedIndex = 0;
@@ -133,63 +130,48 @@ namespace SafetyDesigner.BinObj.Gs.Folder
                         break;
                 }
             }
-            bool flag2 = this.cmBox.Items.Count > 0;
-            bool result;
-            if (flag2)
+            if (this.cmBox.Items.Count > 0)
             {
                 this.muteInterval.SelectedIndex = (this.muteTime.SelectedIndex = -1);
                 foreach (global::SafetyDesigner.Public.UsrValue usrValue in this.interval)
                 {
-                    bool flag3 = usrValue.Value == (int)this.areaObj.MuteInterval;
-                    if (flag3)
+                    if (usrValue.Value == this.areaObj.MuteInterval)
                     {
                         this.muteInterval.SelectedItem = usrValue;
                     }
                 }
-                bool flag4 = this.muteInterval.SelectedIndex == -1;
-                if (flag4)
+                if (this.muteInterval.SelectedIndex == -1)
                 {
                     this.muteInterval.SelectedIndex = 0;
                 }
-                foreach (global::SafetyDesigner.Public.UsrValue usrValue2 in this.time)
+                foreach (global::SafetyDesigner.Public.UsrValue usrValue in this.time)
                 {
-                    bool flag5 = usrValue2.Value == (int)(this.areaObj.MaxMuteTime / 60);
-                    if (flag5)
+                    if (usrValue.Value == this.areaObj.MaxMuteTime / 60)
                     {
-                        this.muteTime.SelectedItem = usrValue2;
+                        this.muteTime.SelectedItem = usrValue;
                     }
                 }
-                bool flag6 = this.muteTime.SelectedIndex == -1;
-                if (flag6)
+                if (this.muteTime.SelectedIndex == -1)
                 {
                     this.muteTime.SelectedIndex = 0;
                 }
-                this.cBox.IsChecked = new global::System.Nullable<bool>(this.areaObj.MuteOnOff == global::SafetyLib.BinObj.Base.Option.ON);
+                this.cBox.IsChecked = this.areaObj.MuteOnOff == global::SafetyLib.BinObj.Base.Option.ON;
                 this.grdMute.Visibility = ((this.areaObj.MuteOnOff == global::SafetyLib.BinObj.Base.Option.ON) ? global::System.Windows.Visibility.Visible : global::System.Windows.Visibility.Hidden);
-                result = true;
+                return true;
             }
             else
             {
-                this.cBox.IsChecked = new global::System.Nullable<bool>(false);
+                this.cBox.IsChecked = false;
                 this.areaObj.MuteOnOff = global::SafetyLib.BinObj.Base.Option.OFF;
-                result = false;
+                return false;
             }
-            return result;
         }
 
         private void CBox_OnClick(object sender, global::System.Windows.RoutedEventArgs e)
         {
-            global::SafetyLib.BinObj.Gs.GsArea gsArea = this.areaObj;
-            global::SafetyLib.BinObj.Base.Option muteOnOff;
-            bool? isChecked = this.cBox.IsChecked;
-            bool flag = true;
-            muteOnOff = ((isChecked.GetValueOrDefault() == flag & isChecked != null) ? global::SafetyLib.BinObj.Base.Option.ON : global::SafetyLib.BinObj.Base.Option.OFF);
-            gsArea.MuteOnOff = muteOnOff;
-            object selectedItem = this.cmBox.SelectedItem;
-            bool flag2 = selectedItem is global::SafetyDesigner.BinObj.Gs.Folder.Pin;
-            if (flag2)
+            this.areaObj.MuteOnOff = this.cBox.IsChecked == true ? global::SafetyLib.BinObj.Base.Option.ON : global::SafetyLib.BinObj.Base.Option.OFF;
+            if (this.cmBox.SelectedItem is global::SafetyDesigner.BinObj.Gs.Folder.Pin pin)
             {
-                global::SafetyDesigner.BinObj.Gs.Folder.Pin pin = (global::SafetyDesigner.BinObj.Gs.Folder.Pin)selectedItem;
                 this.areaObj.MutePin1 = pin.PinA;
                 this.areaObj.MutePin2 = pin.PinB;
             }
@@ -198,17 +180,12 @@ namespace SafetyDesigner.BinObj.Gs.Folder
 
         private void CmBox_OnSelectionChanged(object sender, global::System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            bool flag = this.areaObj == null;
-            if (!flag)
+            if (this.areaObj != null)
             {
-                global::System.Windows.Controls.ComboBox comboBox = sender as global::System.Windows.Controls.ComboBox;
-                bool flag2 = comboBox != null && comboBox.SelectedItem is global::SafetyDesigner.Public.UsrValue;
-                if (flag2)
+                if (sender is global::System.Windows.Controls.ComboBox comboBox && comboBox.SelectedItem is global::SafetyDesigner.Public.UsrValue usrValue)
                 {
-                    global::SafetyDesigner.Public.UsrValue usrValue = (global::SafetyDesigner.Public.UsrValue)comboBox.SelectedItem;
                     string name = comboBox.Name;
-                    bool flag3 = name != null;
-                    if (flag3)
+                    if (name != null)
                     {
                         if (!(name == "muteInterval"))
                         {
@@ -236,8 +213,7 @@ namespace SafetyDesigner.BinObj.Gs.Folder
         [global::System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         public void InitializeComponent()
         {
-            bool contentLoaded = this._contentLoaded;
-            if (!contentLoaded)
+            if (!this._contentLoaded)
             {
                 this._contentLoaded = true;
                 global::System.Uri resourceLocator = new global::System.Uri("/SafetyConfigTool;component/binobj/gs/folder/usrmute.xaml", global::System.UriKind.Relative);
