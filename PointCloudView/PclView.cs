@@ -455,7 +455,7 @@ namespace PointCloudView
             Update();
         }
 
-        private void c()
+        private void RenderPlot()
         {
             WpfPlot1.Render(false);
         }

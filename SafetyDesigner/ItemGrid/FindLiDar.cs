@@ -163,11 +163,11 @@ namespace SafetyDesigner.ItemGrid
                             case 0x0121:
                             case 0x0241:
                                 {
-                                    var e3 = Model.GetBin<VfFlash>(Owner);
+                                    var vfFlash = Model.GetBin<VfFlash>(Owner);
                                     // VfFlash keeps the model id because two models share this
                                     // type.
-                                    e3.DevId = modelId;
-                                    newBin = e3;
+                                    vfFlash.DevId = modelId;
+                                    newBin = vfFlash;
                                 }
                                 break;
                             default: throw new Exception($"No Found Model id:0x{modelId:X4}");

@@ -40,12 +40,12 @@ namespace SafetyDesigner.BinObj.Base
                         {
                             // Cleared by the first progress, failure or finish event, which ends
                             // the countdown loop.
-                            var flag = true;
+                            var countingDown = true;
                             ThreadPool.QueueUserWorkItem(delegate
                             {
                                 var startTime = DateTime.Now;
                                 //倒数时间
-                                while ((DateTime.Now - startTime).TotalSeconds < clearTime && flag)
+                                while ((DateTime.Now - startTime).TotalSeconds < clearTime && countingDown)
                                 {
                                     var t = (DateTime.Now - startTime).TotalSeconds;
                                     Dispatcher.Invoke(delegate
@@ -65,7 +65,7 @@ namespace SafetyDesigner.BinObj.Base
 
                             tFtp.Transferring += delegate(long transferred, long total)
                             {
-                                flag = false;
+                                countingDown = false;
                                 Dispatcher.Invoke(delegate
                                 {
                                     // Halfway through the transfer, temp = 0.5 gives "60 %" and a
@@ -78,13 +78,13 @@ namespace SafetyDesigner.BinObj.Base
                             tFtp.TransferFailed += delegate(short code, string msg)
                             {
                                 IrLogExpand.ToDebug($"tFtp.TransferFailed:ErrCode[{code}] {msg}");
-                                flag = false;
+                                countingDown = false;
                                 Dispatcher.Invoke(() => tip.Text = $"ErrCode[{code}]:{msg}");
                             };
                             tFtp.TransferFinished += delegate
                             {
                                 IrLogExpand.ToDebug("tFtp.TransferFinished");
-                                flag = false;
+                                countingDown = false;
                                 Dispatcher.Invoke(delegate
                                 {
                                     tip.Text = Lang.ToI18N("Transfer Finished");

@@ -24,32 +24,32 @@ namespace SafetyDesigner.BinObj.Base
         {
             var list = new List<UserMenuItem>();
             
-            var item = new UserMenuItem
+            var userManual = new UserMenuItem
             {
                 Tag = "UserManual",
                 Header = "UserManual".ToI18N()
             };
-            item.Click += Menu_OnClick;
-            list.Add(item);
+            userManual.Click += Menu_OnClick;
+            list.Add(userManual);
                 
-            var item2 = new UserMenuItem
+            var factoryReset = new UserMenuItem
             {
                 Tag = "FactoryReset",
                 Header = "FactoryReset".ToI18N()
             };
-            item2.Click += Menu_OnClick;
-            list.Add(item2);
+            factoryReset.Click += Menu_OnClick;
+            list.Add(factoryReset);
             
             // The firmware upgrade entry is added only for the "dl" edition.
             if (Model.Oem == "dl")
             {
-                var item3 = new UserMenuItem
+                var firmwareUpgrade = new UserMenuItem
                 {
                     Tag = "FirmwareUpgrade",
                     Header = "FirmwareUpgrade".ToI18N()
                 };
-                item3.Click += Menu_OnClick;
-                list.Add(item3);
+                firmwareUpgrade.Click += Menu_OnClick;
+                list.Add(firmwareUpgrade);
             }
 
             return list;

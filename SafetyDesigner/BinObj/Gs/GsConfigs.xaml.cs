@@ -168,12 +168,12 @@ namespace SafetyDesigner.BinObj.Gs
             // The parent Password item has no Click handler, so only its two children open
             // dialogs. All three are disabled offline.
             var password =  new UserMenuItem { Tag = "Password",IsEnabled=IsOnline, Header = Lang.ToI18N("Password")};
-            var menuItem1 = new UserMenuItem { Tag = "ChangePassword",IsEnabled=IsOnline, Header = Lang.ToI18N("ChangePassword") };
-            menuItem1.Click += Menu_OnClick;
-            var menuItem2 = new UserMenuItem { Tag = "ForgetPassword", IsEnabled = IsOnline, Header = Lang.ToI18N("ForgetPassword") };
-            menuItem2.Click += Menu_OnClick;
-            password.Items.Add(menuItem1);
-            password.Items.Add(menuItem2);
+            var changePassword = new UserMenuItem { Tag = "ChangePassword",IsEnabled=IsOnline, Header = Lang.ToI18N("ChangePassword") };
+            changePassword.Click += Menu_OnClick;
+            var forgetPassword = new UserMenuItem { Tag = "ForgetPassword", IsEnabled = IsOnline, Header = Lang.ToI18N("ForgetPassword") };
+            forgetPassword.Click += Menu_OnClick;
+            password.Items.Add(changePassword);
+            password.Items.Add(forgetPassword);
             menu.Add(password);
 
             return menu;
@@ -188,12 +188,10 @@ namespace SafetyDesigner.BinObj.Gs
                 switch (menuItem.Tag)
                 {
                     case "ChangePassword":
-                        var frm1 = new FrmChangePassword { Owner = Owner, WindowStartupLocation = WindowStartupLocation.CenterOwner };
-                        frm1.ShowDialog();
+                        new FrmChangePassword { Owner = Owner, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
                         break;
                     case "ForgetPassword":
-                        var frm2 = new FrmPasswordReset { Owner = Owner, WindowStartupLocation = WindowStartupLocation.CenterOwner };
-                        frm2.ShowDialog();
+                        new FrmPasswordReset { Owner = Owner, WindowStartupLocation = WindowStartupLocation.CenterOwner }.ShowDialog();
                         break;
                     default:
                         base.Menu_OnClick(sender, e);
@@ -213,8 +211,8 @@ namespace SafetyDesigner.BinObj.Gs
             labConfiguration.Content = Lang.ToI18N("Configuration");
             labMonitoring.Content = Lang.ToI18N("Monitoring");
             labConfirm.Content = Lang.ToI18N("Confirm");
-            if (ConfigContent.Child as ILangUpdate is ILangUpdate lang ) lang.LangUpdate();
-            if (liDarItem.Child as ILangUpdate is ILangUpdate liDar ) liDar.LangUpdate();
+            if (ConfigContent.Child is ILangUpdate lang ) lang.LangUpdate();
+            if (liDarItem.Child is ILangUpdate liDar ) liDar.LangUpdate();
         }
 
         /// <summary>

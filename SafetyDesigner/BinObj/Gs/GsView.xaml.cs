@@ -49,16 +49,16 @@ namespace SafetyDesigner.BinObj.Gs
 			// rebuilt.
 			if (AreaId == areaId && bank.Equals(Model.CurrentBank)) return;
 			base.Model_BankChanged(bank, areaId);
-			if (bank is GsBank && bank.Areas[areaId] is GsArea gsArea2)
+			if (bank is GsBank && bank.Areas[areaId] is GsArea gsArea)
 			{
 				// Areas whose first output is below OSSD1 get the default circle radius of 20; the
 				// others take the radius mapped from MinLen.
-				if (gsArea2.OutputPinA < GsOutput.OSSD1)
+				if (gsArea.OutputPinA < GsOutput.OSSD1)
 					CfView.SetCircleR(20);
 				else
-					AreaInfo_ChangeEvent(gsArea2, null);
+					AreaInfo_ChangeEvent(gsArea, null);
 
-				Data.SetAreaData(gsArea2, -1);
+				Data.SetAreaData(gsArea, -1);
 				// Only tabs tagged 0 and 1 exist, so scan hits are drawn only for areas 0 and 1.
 				foreach (TabItem o in bankTab.Items.OfType<TabItem>()) { 
 					if (o.Tag.ToInt() == areaId)
@@ -66,13 +66,13 @@ namespace SafetyDesigner.BinObj.Gs
 						// StartAngle is in hundredths of a degree; it is turned back by 90° and
 						// wrapped into 0 to 360. Example: 4500 gives (4500 + 36000 - 9000) % 36000
 						// = 31500, so 315°.
-						var angle = (((gsArea2.StartAngle + 360 * 100 - 90 * 100) % (360 * 100)) / 100f);
+						var angle = (((gsArea.StartAngle + 360 * 100 - 90 * 100) % (360 * 100)) / 100f);
 						// The AngleCount beams are spread evenly over 270°; with zero beams no
 						// point is added.
-						float step = 270f / gsArea2.AngleCount;
+						float step = 270f / gsArea.AngleCount;
 						var hit = new List<System.Drawing.PointF>();
-						for (var i = 0; i < gsArea2.AngleCount; i++) { 
-							hit.Add(IrConvertFormat.PointToPolar(gsArea2.Ranges[i] / 1000f, angle+step *i));
+						for (var i = 0; i < gsArea.AngleCount; i++) { 
+							hit.Add(IrConvertFormat.PointToPolar(gsArea.Ranges[i] / 1000f, angle+step *i));
 						} 
 						// If Sharpe is null, the computed points are dropped.
 						CfView.Sharpe?.DebugHit.Clear();

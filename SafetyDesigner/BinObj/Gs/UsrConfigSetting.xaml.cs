@@ -354,8 +354,8 @@ namespace SafetyDesigner.BinObj.Gs
                 // pin whose function starts with it is cleared, except this pin and its partner.
                 string cPin = cio.ToString().Substring(0, 5);
                 foreach (var usrIo in spIn.Children.OfType<UsrIoPin>())
-                    if (usrIo.Cmb.SelectedItem is GsIo selectedPath1 &&
-                        selectedPath1.ToString().StartsWith(cPin) &&
+                    if (usrIo.Cmb.SelectedItem is GsIo selectedIo &&
+                        selectedIo.ToString().StartsWith(cPin) &&
                         usrIo.Id != id &&
                         usrIo.Id != other) SetIo(usrIo.Id, GsIo.Null);
             }
@@ -385,9 +385,9 @@ namespace SafetyDesigner.BinObj.Gs
                 // mode and edm.
                 for (ushort i = 0; i < Bin.Ios.Length; i++)
                 {
-                    SafeAreaIo y = Bin.Ios[i];
-                    if (y.Function == GsIo.Path1) usrOssd1.Init(y);
-                    if (y.Function == GsIo.Path2) usrOssd2.Init(y);
+                    SafeAreaIo io = Bin.Ios[i];
+                    if (io.Function == GsIo.Path1) usrOssd1.Init(io);
+                    if (io.Function == GsIo.Path2) usrOssd2.Init(io);
                 }
 
                 if (usrOssd1.mode == Option.AC_DYN || usrOssd2.mode == Option.AC_DYN)

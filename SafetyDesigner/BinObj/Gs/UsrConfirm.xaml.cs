@@ -149,9 +149,7 @@ namespace SafetyDesigner.BinObj.Gs
             {
                 // Each listed bank adds one child; when that count differs from Bin.PinCount(),
                 // the user must agree before continuing.
-                var i = BankPanel.Children.Count;
-                var p = Bin.PinCount();
-                if (i != p)
+                if (BankPanel.Children.Count != Bin.PinCount())
                     if (MessageBox.Show(Lang.ToI18N("Not all Groups are Configured,Continue?"),
                             Lang.ToI18N("Continue?"), MessageBoxButton.YesNo, MessageBoxImage.Question) ==
                         MessageBoxResult.No) return;

@@ -65,8 +65,7 @@ namespace SafetyDesigner.ItemGrid.Items
             var regex = new Regex("[^0-9]+");
             // The pattern flags any input chunk holding a non-digit, so a minus sign can never be
             // typed and negative values cannot be entered here even when Min allows them.
-            var flag = regex.IsMatch(e.Text);
-            e.Handled = flag;
+            e.Handled = regex.IsMatch(e.Text);
         }
         /// <summary>
         /// 文本框松开键盘时校验格式
