@@ -59,17 +59,17 @@ namespace SafetyDesigner.ItemGrid
             ThisBank.SetOutputGs(0xFF);
             liDarItem.Child = new FindLiDarItem(Model.CurrentLiDar) { IsEnabled = false };
             var liDar = Model.LiDarFactory.Create(Model.CurrentLiDar.ModelID);
-            if (liDar is ISafeLiDar b)
+            if (liDar is ISafeLiDar safeLiDar)
             {
                 // Subscribed before CheckSafeZone so that any event it triggers reaches the
                 // handler.
-                b.SafeZoneReceive += SafeLiDar_SafeZoneReceive;
+                safeLiDar.SafeZoneReceive += SafeLiDar_SafeZoneReceive;
                 var cfgItem = new UsrViewOnly(liDar);
                 cfgItem.CfView.AddPolygon = false;
                 cfgItem.CfView.PlotInit(0);
                 cfgItem.ConnLiDar();
                 View.Child = cfgItem;
-                b.CheckSafeZone();
+                safeLiDar.CheckSafeZone();
             }
 
             if (liDar is Vf1_X)

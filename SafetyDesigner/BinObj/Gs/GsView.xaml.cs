@@ -60,8 +60,8 @@ namespace SafetyDesigner.BinObj.Gs
 
 				Data.SetAreaData(gsArea, -1);
 				// Only tabs tagged 0 and 1 exist, so scan hits are drawn only for areas 0 and 1.
-				foreach (TabItem o in bankTab.Items.OfType<TabItem>()) { 
-					if (o.Tag.ToInt() == areaId)
+				foreach (TabItem tab in bankTab.Items.OfType<TabItem>()) { 
+					if (tab.Tag.ToInt() == areaId)
 					{
 						// StartAngle is in hundredths of a degree; it is turned back by 90° and
 						// wrapped into 0 to 360. Example: 4500 gives (4500 + 36000 - 9000) % 36000
